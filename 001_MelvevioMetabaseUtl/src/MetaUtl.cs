@@ -105,7 +105,7 @@ namespace Melvevio.MetabaseUtl
 				{
 					// The name is appended only when it is not already listed, so a repeat call
 					// does not duplicate it in the load order.
-					foreach (string j in dirEntry.Properties[FilterLO])
+					foreach (string j in ((string)dirEntry.Properties[FilterLO].Value).Split(','))
 					{
 						if(j==sFname)
 						{
