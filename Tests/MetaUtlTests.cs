@@ -11,7 +11,7 @@ namespace Tests
 
 		public MetaUtlTests()
 		{
-			Copies.Metabase();
+			Copies.Make();
 		}
 
 		object[] Restrictions()

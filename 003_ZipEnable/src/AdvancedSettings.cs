@@ -14,6 +14,7 @@ using RestartIIS = Melvevio.IIS.RestartIIS;
 using Hashtable = System.Collections.Hashtable;
 using MetaUtl = Melvevio.MetabaseUtl.MetaUtl;
 using WebEntry = Melvevio.MetabaseUtl.WebEntry;
+using Global = Melvevio.Util.Global;
 
 
 namespace ZipEnable
@@ -1651,7 +1652,7 @@ namespace ZipEnable
 			else if(tab == Tab.Rolloff)
 			{
 				enableRolloff.Checked = false;
-				cpuThreshold.Text = "85";
+				cpuThreshold.Value = 85;
 			}
 			else if(tab == Tab.Cache)
 			{

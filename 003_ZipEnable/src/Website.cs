@@ -3,6 +3,7 @@ using System.Collections;
 using System.DirectoryServices;
 using LidorSystems.IntegralUI.Lists;
 using Melvevio.MetabaseUtl;
+using Melvevio.Util;
 
 namespace ZipEnable
 {
