@@ -3,6 +3,7 @@ using System.Collections;
 using Microsoft.Win32;
 using System.Windows.Forms;
 using Melvevio.MetabaseUtl;
+using Melvevio.Util;
    
 namespace ZipEnableWizard
 {

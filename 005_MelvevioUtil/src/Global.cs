@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using Melvevio.Licensing;
 using Melvevio.MetabaseUtl;
 
@@ -17,7 +18,7 @@ namespace Melvevio.Util
 		public string rootSubKey = "SOFTWARE\\Melvevio\\ZipEnable";
 		public string exclSubKey = "SOFTWARE\\Melvevio\\ZipEnable\\BrowserExclusions";
 		public Activation act = new Activation();
-		public string progFiles = AppDomain.CurrentDomain.BaseDirectory;
+		public string progFiles = AppDomain.CurrentDomain.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar) + Path.DirectorySeparatorChar;
 
 		private Global()
 		{
