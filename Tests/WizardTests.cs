@@ -40,7 +40,7 @@ namespace Tests
 			Assert.Equal("ZipEnable Configuration Wizard", opened);
 			string child = null;
 			for (int wait = 0; child == null && wait < 50; wait++, Thread.Sleep(100))
-				child = Directory.GetDirectories("/proc", "1*").Concat(Directory.GetDirectories("/proc", "[2-9]*"))
+				child = Directory.GetDirectories("/proc").Where(p => Path.GetFileName(p).All(char.IsDigit))
 					.FirstOrDefault(p => File.Exists(p + "/cmdline") && File.ReadAllText(p + "/cmdline").EndsWith("bin/ZipEnable.exe\0"));
 			Assert.NotNull(child);
 			System.Diagnostics.Process.GetProcessById(int.Parse(Path.GetFileName(child))).Kill();
