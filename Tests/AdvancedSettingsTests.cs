@@ -1,11 +1,14 @@
+using System.Globalization;
 using System.Linq;
 using System.ServiceProcess;
+using System.Threading;
 using System.Windows.Forms;
 using Melvevio.MetabaseUtl;
 using Xunit;
 using ZipEnable;
 using ListView = LidorSystems.IntegralUI.Lists.ListView;
 using ListViewItem = LidorSystems.IntegralUI.Lists.ListViewItem;
+using Timer = System.Windows.Forms.Timer;
 
 namespace Tests
 {
@@ -48,10 +51,10 @@ namespace Tests
 			form.Press("addFileExt");
 			Copies.Answer(Copies.Type("css"));
 			form.Press("addFileExt");
-			extensions.SelectedItem = extensions.Items[0];
+			extensions.SelectedItem = extensions.Items[1];
 			Copies.Answer(Copies.Type("css"), Copies.Say(DialogResult.OK), Copies.Type("xml"));
 			form.Press("editFileExt");
-			Assert.Equal(new[] { "xml", "css" }, Texts(extensions));
+			Assert.Equal(new[] { "css", "xml" }, Texts(extensions));
 			Copies.Answer(Copies.Type("*Opera 8*"));
 			form.Press("edit");
 			Assert.Equal("*Opera 8*", Texts(exclusions)[4]);
@@ -90,7 +93,14 @@ namespace Tests
 		[Fact]
 		public void RolloffIsSavedToTheRegistryAndRestored()
 		{
+			// The stored "80.0" reads the same where a comma is the decimal separator.
+			CultureInfo culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new CultureInfo("de-DE");
+			Timer box = Copies.Answer(Copies.Say(DialogResult.OK));
 			AdvancedSettings form = Open(AdvancedSettings.Tab.Rolloff);
+			box.Stop();
+			Thread.CurrentThread.CurrentCulture = culture;
+			Assert.Equal(80, form.Get<TrackBar>("cpuThreshold").Value);
 			form.Get<TrackBar>("cpuThreshold").Value = 60;
 			form.Press("apply");
 			Assert.Equal(new[] { "1", "60.0" }, new[] { Copies.Reg("CpuRolloffEnabled"), Copies.Reg("CpuRolloffThreshold") });
@@ -111,11 +121,14 @@ namespace Tests
 			Assert.Equal(new object[] { "d:\\cache", 52428800, 128 }, new[] { Compression("Parameters", "HcCompressionDirectory"),
 				Compression("Parameters", "HcMaxDiskSpaceUsage"), Compression("Parameters", "HcFilesDeletedPerDiskFree") });
 
-			form.Get<TextBox>("maxDiskSpace").Text = "lots";
-			Copies.Answer(Copies.Say(DialogResult.OK));
-			form.Press("apply");
-			Assert.True(form.Get<Button>("apply").Enabled);
-			Assert.Equal(52428800, Compression("Parameters", "HcMaxDiskSpaceUsage"));
+			foreach (string bad in new[] { "lots", "2048" })
+			{
+				form.Get<TextBox>("maxDiskSpace").Text = bad;
+				Copies.Answer(Copies.Say(DialogResult.OK));
+				form.Press("apply");
+				Assert.True(form.Get<Button>("apply").Enabled);
+				Assert.Equal(52428800, Compression("Parameters", "HcMaxDiskSpaceUsage"));
+			}
 
 			form.Press("restoreDefCache");
 			form.Press("apply");

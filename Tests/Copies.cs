@@ -46,9 +46,10 @@ namespace Tests
 		}
 
 		/// <summary>
-		/// Runs each answer on the next form that opens, the last one open first.
+		/// Runs each answer on the next form that opens, the last one open first; the timer it gives
+		/// back stops the answers a run did not need.
 		/// </summary>
-		public static void Answer(params Action<Form>[] answers)
+		public static Timer Answer(params Action<Form>[] answers)
 		{
 			int next = 0;
 			Form last = Application.OpenForms.Cast<Form>().LastOrDefault();
@@ -65,6 +66,7 @@ namespace Tests
 				top.BeginInvoke(answers[next++], top);
 			};
 			timer.Start();
+			return timer;
 		}
 
 		public static Action<Form> Type(string text)

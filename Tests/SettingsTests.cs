@@ -61,7 +61,9 @@ namespace Tests
 		[Fact]
 		public void AWebsiteLoadsTogglesAddsAndSavesItsTree()
 		{
+			mu.GetDirectoryEntry("W3SVC/1/Root").Children.Add("extra", "IIsObject");
 			Website site = new Website("1", "Default Web Site", "c:\\inetpub\\wwwroot");
+			Assert.Equal(3, site.rootNode.nodes.Count);
 			Website.DirNode images = (Website.DirNode)site.GetChildNode(site.rootNode, "images");
 			Assert.Equal(new[] { Website.Node.CompState.Enabled, Website.Node.CompState.Inherit }, site.rootNode.compState);
 			Assert.Equal(Website.Node.CompState.Disabled, images.compState[0]);

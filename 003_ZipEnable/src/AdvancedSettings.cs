@@ -1123,11 +1123,12 @@ namespace ZipEnable
 			// Read In Default Settings
 			for(int i = 1; i < (int)Tab.NumTabs; ++i)
 				RestoreDefaults((Tab)i);
+			RegistryKey rk = null;
 			try
 			{
 				// If the subkey is missing, rk is null and the first GetValue throws. The catch
 				// below reports this. Controls not yet loaded keep their defaults.
-				RegistryKey rk = Registry.LocalMachine.OpenSubKey(g.rootSubKey);
+				rk = Registry.LocalMachine.OpenSubKey(g.rootSubKey);
 				// load exclusions
 				enableBrowserExcl.Checked = settings.enableBrowserExcl;
 				// load exclusion items
@@ -1137,7 +1138,7 @@ namespace ZipEnable
 				// load enabled rolloff
 				enableRolloff.Checked = (rk.GetValue(rolloffKey).ToString() == "1");
 				// load cpu threshold
-				cpuThreshold.Value = (int)float.Parse(rk.GetValue(cpuThresholdKey).ToString());
+				cpuThreshold.Value = (int)float.Parse(rk.GetValue(cpuThresholdKey).ToString(),System.Globalization.CultureInfo.InvariantCulture);
 				// load compression schemes				
 				string gzKey = settings.compKey + '/' + settings.compKeys[0];
 				string dfKey = settings.compKey + '/' + settings.compKeys[1];
@@ -1181,15 +1182,21 @@ namespace ZipEnable
 					e.Message,"Load Advanced Settings",
 					MessageBoxButtons.OK,MessageBoxIcon.Error);
 			}
+			finally
+			{
+				if(rk != null)
+					rk.Close();
+			}
 		}
 
 		private bool SaveSettings()
 		{
+			RegistryKey rk = null;
 			try
 			{
 				// Opened writable. A missing key leads to an exception that is reported and makes
 				// the method return false.
-				RegistryKey rk = Registry.LocalMachine.OpenSubKey(g.rootSubKey,true);
+				rk = Registry.LocalMachine.OpenSubKey(g.rootSubKey,true);
 				// set user exclusions to preferences:
 				settings.enableBrowserExcl = enableBrowserExcl.Checked;
 				// Exclusions are saved first. If that fails, the registry and metabase are left
@@ -1211,9 +1218,9 @@ namespace ZipEnable
 				if(limitCacheSize.Checked)
 				{
 					// Converts megabytes back to bytes. An entry above 2047 does not fit in an
-					// int, because 2048 * 1048576 = 2^31. Non-numeric text makes int.Parse throw,
-					// which is caught below and reported.
-					int maxDiskSpaceBytes = int.Parse(maxDiskSpace.Text)*1048576;
+					// int, because 2048 * 1048576 = 2^31, so the checked product throws. That, and
+					// non-numeric text in int.Parse, is caught below and reported.
+					int maxDiskSpaceBytes = checked(int.Parse(maxDiskSpace.Text)*1048576);
 					mu.SetPropertyValue(schemeKey,maxDiskSpaceID,maxDiskSpaceBytes);
 					mu.SetPropertyValue(schemeKey,diskFreeID,int.Parse(diskFree.Text));
 				}
@@ -1237,6 +1244,11 @@ namespace ZipEnable
 					e.Message,"Save Advanced Settings",
 					MessageBoxButtons.OK,MessageBoxIcon.Error);
 				return false;
+			}
+			finally
+			{
+				if(rk != null)
+					rk.Close();
 			}
 			// reset the "Apply" button
 			apply.Enabled = false;
@@ -1545,12 +1557,13 @@ namespace ZipEnable
 		private void Add(LidorSystems.IntegralUI.Lists.ListView listView,string str)
 		{
 			listView.SuspendUpdate();
-			// The placeholder is recognised by its first row, "No Extensions.". It is cleared
-			// before the first real extension is added.
+			// The placeholder is recognised by its first row, "No Extensions.". It is cleared,
+			// and sorting is back on, before the first real extension is added.
 			if((listView == extensions) && (extensions.Items.Count > 0) && 
 				(extensions.Items[0].Text.CompareTo("No Extensions.") == 0))
 			{
 				listView.Items.Clear();
+				listView.ListViewItemSorter = new SortComparer();
 				listView.Enabled = true;
 			}
 			listView.Items.Add(new LidorSystems.IntegralUI.Lists.ListViewItem(str));

@@ -133,17 +133,19 @@ namespace ZipEnable
 
 		public void LoadGlobal()
 		{
-			RegistryKey rootKey = Registry.LocalMachine.OpenSubKey(g.rootSubKey);
-			// Inverted mapping; see persOverrideKey.
-			persOverride = rootKey.GetValue(persOverrideKey).ToString() == "0";
-			persOverrideWarn = rootKey.GetValue(persOverrideWarnKey).ToString() == "1";
+			using (RegistryKey rootKey = Registry.LocalMachine.OpenSubKey(g.rootSubKey)) {
+				// Inverted mapping; see persOverrideKey.
+				persOverride = rootKey.GetValue(persOverrideKey).ToString() == "0";
+				persOverrideWarn = rootKey.GetValue(persOverrideWarnKey).ToString() == "1";
+			}
 		}
 
 		public void SaveGlobal()
 		{
-			RegistryKey rootKey = Registry.LocalMachine.OpenSubKey(g.rootSubKey, RegistryKeyPermissionCheck.ReadWriteSubTree);
-			rootKey.SetValue(persOverrideKey, persOverride ? "0" : "1");
-			rootKey.SetValue(persOverrideWarnKey, persOverrideWarn ? "1" : "0");
+			using (RegistryKey rootKey = Registry.LocalMachine.OpenSubKey(g.rootSubKey, RegistryKeyPermissionCheck.ReadWriteSubTree)) {
+				rootKey.SetValue(persOverrideKey, persOverride ? "0" : "1");
+				rootKey.SetValue(persOverrideWarnKey, persOverrideWarn ? "1" : "0");
+			}
 		}
 
 		public void LoadCompression()
@@ -229,25 +231,26 @@ namespace ZipEnable
 		/// </summary>
 		public void LoadExclusions()
 		{
-			RegistryKey rootKey = Registry.LocalMachine.OpenSubKey(g.rootSubKey);
-			RegistryKey exclKey = Registry.LocalMachine.OpenSubKey(g.exclSubKey);
-			enableBrowserExcl = rootKey.GetValue(browserExclKey).ToString() == "1";
+			using (RegistryKey rootKey = Registry.LocalMachine.OpenSubKey(g.rootSubKey),
+			                   exclKey = Registry.LocalMachine.OpenSubKey(g.exclSubKey)) {
+				enableBrowserExcl = rootKey.GetValue(browserExclKey).ToString() == "1";
 
-			string[] names = exclKey.GetValueNames();
-			browserExcl.Clear();
-			foreach (string name in names) {
-				// Skips the key's default value, which has an empty name.
-				if (name == "")
-					continue;
-				string val = exclKey.GetValue(name).ToString();
-				string[] oExts = val.Split('\t');
-				foreach (string browser in oExts) {
-					if (!browserExcl.ContainsKey(browser))
-						browserExcl[browser] = new ArrayList();
-					// "[NOEXT]" only records a browser with no extensions, so that browser gets an
-					// empty list.
-					if (name != "[NOEXT]")
-						((ArrayList)browserExcl[browser]).Add(name);
+				string[] names = exclKey.GetValueNames();
+				browserExcl.Clear();
+				foreach (string name in names) {
+					// Skips the key's default value, which has an empty name.
+					if (name == "")
+						continue;
+					string val = exclKey.GetValue(name).ToString();
+					string[] oExts = val.Split('\t');
+					foreach (string browser in oExts) {
+						if (!browserExcl.ContainsKey(browser))
+							browserExcl[browser] = new ArrayList();
+						// "[NOEXT]" only records a browser with no extensions, so that browser gets an
+						// empty list.
+						if (name != "[NOEXT]")
+							((ArrayList)browserExcl[browser]).Add(name);
+					}
 				}
 			}
 		}
@@ -318,6 +321,7 @@ namespace ZipEnable
 				                                     "Save Browser Exclusion Settings",
 				                                     System.Windows.Forms.MessageBoxButtons.OK,
 				                                     System.Windows.Forms.MessageBoxIcon.Hand);
+				return false;
 			}
 
 			return true;

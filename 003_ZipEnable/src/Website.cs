@@ -186,7 +186,8 @@ namespace ZipEnable
 		}
 
 		/// <summary>
-		/// Recurses over all children, so the whole tree is read when the Website is built.
+		/// Recurses over all file, directory and virtual directory children, so the whole tree is
+		/// read when the Website is built; entries of any other class are skipped.
 		/// </summary>
 		private void LoadNode(DirectoryEntry entry, Node node)
 		{
@@ -202,6 +203,8 @@ namespace ZipEnable
 						kid = new VirDirNode(child.Name, (string)mu.GetPropertyValue(child, pathID));
 					else if (child.SchemaClassName == dirKeyName)
 						kid = new DirNode(child.Name);
+					else
+						continue;
 					((DirNode)node).nodes.Add(kid);
 					LoadNode(child, kid);
 				}
