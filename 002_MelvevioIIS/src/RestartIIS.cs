@@ -123,29 +123,43 @@ namespace Melvevio.IIS
 
 		public static void ThreadProc()
 		{
-			SetProgress( 10);
-
-			System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
-			ServiceController sc = new ServiceController("IISAdmin");
-			SetProgress( 20);
-			if (sc.CanStop) 
+			try
 			{
-			   sc.Stop(); 
-			}
-			SetProgress( 40);
-			// Without a timeout this blocks until the service reaches the state.
-			sc.WaitForStatus(ServiceControllerStatus.Stopped);
-			SetProgress( 50);
+				SetProgress( 10);
 
-			ServiceController sc2 = new ServiceController("W3SVC");
-			SetStatus("Starting IIS...");
-			sc2.Start();
-			SetProgress( 60);
-			sc2.WaitForStatus(ServiceControllerStatus.Running);
-			SetProgress( 100);
-			// Keeps the full bar on screen briefly before closing.
-			Thread.Sleep( 500);
-			CloseDlg();
+				System.Windows.Forms.Cursor.Current = Cursors.WaitCursor;
+				ServiceController sc = new ServiceController("IISAdmin");
+				SetProgress( 20);
+				if (sc.CanStop) 
+				{
+				   sc.Stop(); 
+				}
+				SetProgress( 40);
+				// Without a timeout this blocks until the service reaches the state.
+				sc.WaitForStatus(ServiceControllerStatus.Stopped);
+				SetProgress( 50);
+
+				ServiceController sc2 = new ServiceController("W3SVC");
+				SetStatus("Starting IIS...");
+				sc2.Start();
+				SetProgress( 60);
+				sc2.WaitForStatus(ServiceControllerStatus.Running);
+				SetProgress( 100);
+				// Keeps the full bar on screen briefly before closing.
+				Thread.Sleep( 500);
+				CloseDlg();
+			}
+			catch (Exception e)
+			{
+				// A failed stop or start is reported on the UI thread, which then closes the dialog.
+				dlg.BeginInvoke( new SetStatusCallback( dlg.ReportErrorInt), new Object[] {e.Message});
+			}
+		}
+
+		private void ReportErrorInt( string text)
+		{
+			MessageBox.Show(this, "Error restarting IIS\n\n" + text, "Restart IIS", MessageBoxButtons.OK, MessageBoxIcon.Error);
+			Close();
 		}
 
 		private void RestartIIS_VisibleChanged(object sender, System.EventArgs e)
