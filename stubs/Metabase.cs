@@ -13,7 +13,7 @@ using System.Xml.Linq;
 
 namespace System.DirectoryServices
 {
-	public class DirectoryEntry
+	public class DirectoryEntry : IDisposable
 	{
 		private XElement key;
 		private Dictionary<string, List<object>> own;
@@ -93,6 +93,13 @@ namespace System.DirectoryServices
 			}
 			doc.Save(File);
 			dirty.Clear();
+		}
+
+		/// <summary>
+		/// Holds nothing to release: every call reads or writes the file anew.
+		/// </summary>
+		public void Dispose()
+		{
 		}
 
 		public void DeleteTree()

@@ -281,8 +281,8 @@ namespace Melvevio.MetabaseUtl
 		public object GetPropertyValue(string dirRoot, string propertyName)
 		{
 
-			DirectoryEntry entry = new DirectoryEntry(RootPath+dirRoot);
-			return GetPropertyValue(entry, propertyName);
+			using (DirectoryEntry entry = new DirectoryEntry(RootPath+dirRoot))
+				return GetPropertyValue(entry, propertyName);
 		}
 
 		/// <summary>
