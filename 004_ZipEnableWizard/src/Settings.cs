@@ -111,27 +111,28 @@ namespace ZipEnableWizard
 		
 		private void LoadRegExtensions()
 		{
-			RegistryKey rk = Registry.LocalMachine.OpenSubKey(g.rootSubKey);
-
-			for (int i = 0; i < 2; i++)
+			using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(g.rootSubKey))
 			{
-				// The value must hold two lists joined by '|', such as "htm,txt|asp". Without a
-				// '|', reading comp[1] throws, and Load reports that error in a message box.
-				string[] comp = rk.GetValue(fileExtKeys[i]).ToString().Split('|');
+				for (int i = 0; i < 2; i++)
+				{
+					// The value must hold two lists joined by '|', such as "htm,txt|asp". Without a
+					// '|', reading comp[1] throws, and Load reports that error in a message box.
+					string[] comp = rk.GetValue(fileExtKeys[i]).ToString().Split('|');
 						
 
 					 
-				for (int j = 0; j < 2; j++)
-				{
-										                         
-					string[] exts = comp[j].Split(',');		
-					foreach (string e in exts)
+					for (int j = 0; j < 2; j++)
 					{
-						// Load only appends, so a second call without clearing the lists adds
-						// every extension again.
-						if (e != "") extensions[i, j].Add(e);
-					}
+										                         
+						string[] exts = comp[j].Split(',');		
+						foreach (string e in exts)
+						{
+							// Load only appends, so a second call without clearing the lists adds
+							// every extension again.
+							if (e != "") extensions[i, j].Add(e);
+						}
 					
+					}
 				}
 			}
 		
@@ -159,8 +160,8 @@ namespace ZipEnableWizard
 					}
 				}
 
-				RegistryKey rk = Registry.LocalMachine.OpenSubKey(g.rootSubKey, RegistryKeyPermissionCheck.ReadWriteSubTree);
-				rk.SetValue(fileExtKeys[(int)type], exts);
+				using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(g.rootSubKey, RegistryKeyPermissionCheck.ReadWriteSubTree))
+					rk.SetValue(fileExtKeys[(int)type], exts);
 
 			}
 			catch (Exception x)
