@@ -196,7 +196,6 @@ namespace ZipEnable
 			if (node is DirNode) {
 				Node kid;
 				foreach (DirectoryEntry child in entry.Children) {
-					kid = null;
 					if (child.SchemaClassName == fileKeyName)
 						kid = new Node(child.Name);
 					else if (child.SchemaClassName == virKeyName)
