@@ -69,8 +69,8 @@ namespace Melvevio.MetabaseUtl
 		{
 			DirectoryEntry fDir;
 			fDir= new DirectoryEntry(FiltersDir);
-			DirectoryEntries entries1=fDir.Children;
-			DirectoryEntry newFilter=entries1.Add(sFname,IISFILTER);
+			DirectoryEntries filterEntries=fDir.Children;
+			DirectoryEntry newFilter=filterEntries.Add(sFname,IISFILTER);
 			
 			// Index 0 is assigned on a fresh node so the property holds a single value.
 			newFilter.Properties[FilterPath][0] = sFpath;
@@ -80,8 +80,8 @@ namespace Melvevio.MetabaseUtl
 			
 			DirectoryEntry wDir;
 			wDir=new DirectoryEntry(WebServerSitesDir);
-			DirectoryEntries entries2 = wDir.Children;
-			bool doIT = true;
+			DirectoryEntries webEntries = wDir.Children;
+			bool append = true;
 	        //Add Filter extensions	
 			
 			PropertyCollection props = wDir.Properties;
@@ -99,9 +99,9 @@ namespace Melvevio.MetabaseUtl
 			}
 
            //add filter to properties
-			foreach( DirectoryEntry dirEntry in entries2 )
+			foreach( DirectoryEntry dirEntry in webEntries )
 			{
-				if(dirEntry.SchemaClassName.ToString() == IISFILTERS)
+				if(dirEntry.SchemaClassName == IISFILTERS)
 				{
 					// The name is appended only when it is not already listed, so a repeat call
 					// does not duplicate it in the load order.
@@ -109,11 +109,11 @@ namespace Melvevio.MetabaseUtl
 					{
 						if(j==sFname)
 						{
-							doIT=false;
+							append=false;
 							break;
 						}
 					}
-					if(doIT)
+					if(append)
 					{
 						PropertyValueCollection pvc = dirEntry.Properties[FilterLO];
 						// The load order is one comma-separated string. With "a,b" and name "c" it
@@ -139,8 +139,8 @@ namespace Melvevio.MetabaseUtl
 		{
 			DirectoryEntry fDir;
 			fDir = new DirectoryEntry(FiltersDir);
-			DirectoryEntries entries1 = fDir.Children;
-			foreach( DirectoryEntry dirEntry in entries1 )
+			DirectoryEntries filterEntries = fDir.Children;
+			foreach( DirectoryEntry dirEntry in filterEntries )
 			{
 				if(dirEntry.Name == sFname)
 				{
@@ -152,7 +152,7 @@ namespace Melvevio.MetabaseUtl
  
 			DirectoryEntry wDir;
 			wDir =new DirectoryEntry(WebServerSitesDir);
-			DirectoryEntries entries2 = wDir.Children;
+			DirectoryEntries webEntries = wDir.Children;
 			//remove Filter extensions
 			PropertyCollection props = wDir.Properties;
 			foreach (String property in props.PropertyNames)
@@ -180,11 +180,11 @@ namespace Melvevio.MetabaseUtl
 			}
 			// A fresh entry is opened so the load order is read after the commits above.
 			wDir = new DirectoryEntry(WebServerSitesDir);
-			entries2 = wDir.Children;
-			bool doIT = false;
-			foreach( DirectoryEntry dirEntry in entries2 )
+			webEntries = wDir.Children;
+			bool found = false;
+			foreach( DirectoryEntry dirEntry in webEntries )
 			{
-				if(dirEntry.SchemaClassName.ToString() == IISFILTERS)
+				if(dirEntry.SchemaClassName == IISFILTERS)
 				{
 					string strValue=null;
 					string t = (string)dirEntry.Properties[FilterLO].Value;
@@ -192,11 +192,11 @@ namespace Melvevio.MetabaseUtl
 					foreach(string j in filters)
 					{
 						if(j==sFname)
-							doIT=true;
+							found=true;
 						else
 							strValue = strValue == null ? j : strValue + "," + j;
 					}
-					if(doIT)
+					if(found)
 					{
 						dirEntry.Properties[FilterLO].Value = strValue;
 						dirEntry.CommitChanges();
@@ -220,11 +220,11 @@ namespace Melvevio.MetabaseUtl
 			{
 				DirectoryEntry directoryObject = new DirectoryEntry();
 				directoryObject.Path = WebServerSitesDir;
-				DirectoryEntries entries1 = directoryObject.Children;
+				DirectoryEntries entries = directoryObject.Children;
 				
-				foreach( DirectoryEntry dirEntry in entries1)
+				foreach( DirectoryEntry dirEntry in entries)
 				{
-					if((dirEntry.SchemaClassName.ToString() == WebSiteClass) && (dirEntry.Properties.Contains(WebServerComment)))
+					if((dirEntry.SchemaClassName == WebSiteClass) && (dirEntry.Properties.Contains(WebServerComment)))
 					{
 						WebEntry webinfo = new WebEntry();
 
