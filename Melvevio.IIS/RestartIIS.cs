@@ -103,22 +103,19 @@ namespace Melvevio.IIS
 
 		private static void SetProgress(int value)
 		{
-			RestartIIS d = RestartIIS.dlg;
 			// Controls may only be touched on the UI thread, so the worker queues each update
 			// there with BeginInvoke and does not wait for it.
-			d.BeginInvoke( new SetProgressCallback( dlg.SetProgressInt), new Object[] {value});
+			dlg.BeginInvoke( new SetProgressCallback( dlg.SetProgressInt), new Object[] {value});
 		}
 
 		private static void SetStatus( string text)
 		{
-			RestartIIS d = RestartIIS.dlg;
-			d.BeginInvoke( new SetStatusCallback( dlg.SetStatusInt), new Object[] {text});
+			dlg.BeginInvoke( new SetStatusCallback( dlg.SetStatusInt), new Object[] {text});
 		}
 
 		private static void CloseDlg()
 		{
-			RestartIIS d = RestartIIS.dlg;
-			d.BeginInvoke( new CloseCallback( dlg.Close));
+			dlg.BeginInvoke( new CloseCallback( dlg.Close));
 		}
 
 		public static void ThreadProc()
