@@ -73,12 +73,12 @@ namespace ZipEnable
 		/// The first index picks the deflate or gzip key and the second picks an entry of levelIDs;
 		/// every slot starts at 5.
 		/// </summary>
-		public int[,] compLevel = new int[(int)CompType.NumCompTypes, 2] { { 5, 5 }, { 5, 5 } };
+		public int[,] compLevel = new int[(int)CompScheme.Global, 2] { { 5, 5 }, { 5, 5 } };
 		/// <summary>
 		/// Indexed [scheme, type], where type picks the matching entry of extIDs; only deflate and
 		/// gzip have extension lists.
 		/// </summary>
-		public ArrayList[,] extensions = new ArrayList[(int)CompType.NumCompTypes, 2] {
+		public ArrayList[,] extensions = new ArrayList[(int)CompScheme.Global, (int)CompType.NumCompTypes] {
 			{ new ArrayList(), new ArrayList() },
 			{ new ArrayList(), new ArrayList() }
 		};
@@ -161,7 +161,7 @@ namespace ZipEnable
 							if ((val = mu.GetPropertyValue(compKey + "/" + compKeys[i], compIDs[j])) != null)
 								compress[i, j] = (bool)val;
 
-				for (int i = 0; i < (int)CompType.NumCompTypes; i++)
+				for (int i = 0; i < (int)CompScheme.Global; i++)
 					for (int j = 0; j < levelIDs.Length; j++)
 						if (mu.DirectoryExists(compKey + "/" + compKeys[i]))
 							if ((val = mu.GetPropertyValue(compKey + "/" + compKeys[i], levelIDs[j])) != null)
@@ -195,9 +195,9 @@ namespace ZipEnable
 					}
 				}
 				if (configCompression) {
-					for (int type = 0; type < (int)CompType.NumCompTypes; type++)
+					for (int scheme = 0; scheme < (int)CompScheme.Global; scheme++)
 						for (int i = 0; i < levelIDs.Length; i++)
-							mu.SetPropertyValue(compKey + "/" + compKeys[type], levelIDs[i], compLevel[type, i]);
+							mu.SetPropertyValue(compKey + "/" + compKeys[scheme], levelIDs[i], compLevel[scheme, i]);
 				}
 			} catch (Exception e) {
 				System.Windows.Forms.MessageBox.Show("Error saving compression settings to IIS Metabase\n\n" +
@@ -242,8 +242,8 @@ namespace ZipEnable
 					if (name == "")
 						continue;
 					string val = exclKey.GetValue(name).ToString();
-					string[] oExts = val.Split('\t');
-					foreach (string browser in oExts) {
+					string[] browsers = val.Split('\t');
+					foreach (string browser in browsers) {
 						if (!browserExcl.ContainsKey(browser))
 							browserExcl[browser] = new ArrayList();
 						// "[NOEXT]" only records a browser with no extensions, so that browser gets an
@@ -305,14 +305,14 @@ namespace ZipEnable
 					}
 				}
 				foreach (string ext in invExcl.Keys) {
-					string ogStr = "";
+					string browsers = "";
 					ArrayList list = (ArrayList)invExcl[ext];
 					foreach (string browser in list) {
-						if (ogStr.Length != 0)
-							ogStr += '\t';
-						ogStr += browser;
+						if (browsers.Length != 0)
+							browsers += '\t';
+						browsers += browser;
 					}
-					exclKey.SetValue(ext, ogStr);
+					exclKey.SetValue(ext, browsers);
 				}
 			} catch (Exception e) {
 				System.Windows.Forms.MessageBox.Show("Error saving browser exclusions to Registry\n\n" +
@@ -331,24 +331,24 @@ namespace ZipEnable
 		{
 			// The outer index picks the deflate or gzip key; a null property leaves the default
 			// list in place.
-			for (int compIdx = 0; compIdx < (int)CompType.NumCompTypes; compIdx++) {
-				for (int i = 0; i < 2; i++) {
+			for (int scheme = 0; scheme < (int)CompScheme.Global; scheme++) {
+				for (int type = 0; type < extIDs.Length; type++) {
 					object val;
 					try {
-						val = (object[])mu.GetPropertyValue(compKey + "/" + compKeys[compIdx], extIDs[i]);
+						val = (object[])mu.GetPropertyValue(compKey + "/" + compKeys[scheme], extIDs[type]);
 					} catch (Exception) {
-						val = (object)mu.GetPropertyValue(compKey + "/" + compKeys[compIdx], extIDs[i]);
+						val = mu.GetPropertyValue(compKey + "/" + compKeys[scheme], extIDs[type]);
 					}
 					if (val != null) {
-						extensions[compIdx, i].Clear();
+						extensions[scheme, type].Clear();
 						// The property may come back as an array or as a single value; a single
 						// value becomes a one-item list.
 						if (val is object[]) {
-							foreach (object ext2 in (object[])val) {
-								extensions[compIdx, i].Add(ext2);
+							foreach (object ext in (object[])val) {
+								extensions[scheme, type].Add(ext);
 							}
 						} else {
-							extensions[compIdx, i].Add(val);
+							extensions[scheme, type].Add(val);
 						}
 					}
 				}
@@ -434,7 +434,7 @@ namespace ZipEnable
 
 		public bool GzipOrDeflateEnabled(CompType type)
 		{
-			return compress[0, (int)type] || compress[1, (int)type];
+			return compress[(int)CompScheme.Deflate, (int)type] || compress[(int)CompScheme.Gzip, (int)type];
 		}
 
 		public bool SchemeEnabled(CompScheme scheme, CompType type)
@@ -452,10 +452,10 @@ namespace ZipEnable
 			{
 				// AddRange appends, so these lists get the defaults on top of whatever they
 				// already hold.
-				extensions[0, 0].AddRange(new string[3] { "htm", "html", "txt" });
-				extensions[1, 0].AddRange(new string[3] { "htm", "html", "txt" });
-				extensions[0, 1].AddRange(new string[3] { "asp", "dll", "exe" });
-				extensions[1, 1].AddRange(new string[3] { "asp", "dll", "exe" });
+				extensions[(int)CompScheme.Deflate, (int)CompType.Static].AddRange(new string[3] { "htm", "html", "txt" });
+				extensions[(int)CompScheme.Gzip, (int)CompType.Static].AddRange(new string[3] { "htm", "html", "txt" });
+				extensions[(int)CompScheme.Deflate, (int)CompType.Dynamic].AddRange(new string[3] { "asp", "dll", "exe" });
+				extensions[(int)CompScheme.Gzip, (int)CompType.Dynamic].AddRange(new string[3] { "asp", "dll", "exe" });
 
 				table = browserExcl;
 				enableBrowserExcl = false;
