@@ -191,7 +191,7 @@ namespace ZipEnable
 		/// </summary>
 		private void LoadNode(DirectoryEntry entry, Node node)
 		{
-			for (int compIdx = 0; compIdx < 2; compIdx++)
+			for (int compIdx = 0; compIdx < compNames.Length; compIdx++)
 				node.compState[compIdx] = NodeState(entry, compNames[compIdx]);
 			if (node is DirNode) {
 				Node kid;
@@ -213,14 +213,12 @@ namespace ZipEnable
 		/// <summary>
 		/// Inherit unless the property is set on this entry itself and reads back as non-null.
 		/// </summary>
-		private Node.CompState NodeState(DirectoryEntry entry, string value)
+		private Node.CompState NodeState(DirectoryEntry entry, string propertyName)
 		{
-			object val;
 			Node.CompState state = Node.CompState.Inherit;
-			object isInherited = mu.IsPropertyInherited(entry, value);
-			val = isInherited;
-			if (isInherited != null && !(bool)val) {
-				if ((val = mu.GetPropertyValue(entry, value)) != null)
+			object val = mu.IsPropertyInherited(entry, propertyName);
+			if (val != null && !(bool)val) {
+				if ((val = mu.GetPropertyValue(entry, propertyName)) != null)
 					state = ((bool)val) ? Node.CompState.Enabled : Node.CompState.Disabled;
 			}
 			return state;
@@ -246,7 +244,7 @@ namespace ZipEnable
 
 		public void SaveNode(DirectoryEntry entry, Node node)
 		{
-			for (int i = 0; i < 2; i++) {
+			for (int i = 0; i < compNames.Length; i++) {
 				Node.CompState state = node.compState[i];
 				// Deleting the property lets the parent's value apply again, which is what Inherit
 				// stands for.
@@ -258,21 +256,21 @@ namespace ZipEnable
 			}
 
 			if (node is DirNode) {
-				string klsName;
+				string className;
 				DirectoryEntry kidEntry;
 				foreach (Node kidNode in ((DirNode)node).nodes) {
-					klsName = (kidNode is VirDirNode) ? virKeyName : ((kidNode is DirNode) ? dirKeyName : fileKeyName);
+					className = (kidNode is VirDirNode) ? virKeyName : ((kidNode is DirNode) ? dirKeyName : fileKeyName);
 					kidEntry = null;
 					// A child matches only if both the name and the schema class match; otherwise
 					// a new entry of that class is added.
-					foreach (DirectoryEntry entries in entry.Children) {
-						if (entries.Name == kidNode.name && entries.SchemaClassName == klsName) {
-							kidEntry = entries;
+					foreach (DirectoryEntry child in entry.Children) {
+						if (child.Name == kidNode.name && child.SchemaClassName == className) {
+							kidEntry = child;
 							break;
 						}
 					}
 					if (kidEntry == null)
-						kidEntry = entry.Children.Add(kidNode.name, klsName);
+						kidEntry = entry.Children.Add(kidNode.name, className);
 					SaveNode(kidEntry, kidNode);
 				}
 			}
