@@ -1140,15 +1140,15 @@ namespace ZipEnable
 				// load cpu threshold
 				cpuThreshold.Value = (int)float.Parse(rk.GetValue(cpuThresholdKey).ToString(),System.Globalization.CultureInfo.InvariantCulture);
 				// load compression schemes				
-				string gzKey = settings.compKey + '/' + settings.compKeys[0];
-				string dfKey = settings.compKey + '/' + settings.compKeys[1];
-				string schemeKey = settings.compKey + '/' + settings.compKeys[2];
+				string dfKey = settings.compKey + '/' + settings.compKeys[(int)Settings.CompScheme.Deflate];
+				string gzKey = settings.compKey + '/' + settings.compKeys[(int)Settings.CompScheme.Gzip];
+				string schemeKey = settings.compKey + '/' + settings.compKeys[(int)Settings.CompScheme.Global];
 				object obj;
-				if(mu.DirectoryExists(gzKey))
-					if((obj = mu.GetPropertyValue(gzKey,priorityID)) != null)
-						deflatePriority.Value = (int)obj;
 				if(mu.DirectoryExists(dfKey))
 					if((obj = mu.GetPropertyValue(dfKey,priorityID)) != null)
+						deflatePriority.Value = (int)obj;
+				if(mu.DirectoryExists(gzKey))
+					if((obj = mu.GetPropertyValue(gzKey,priorityID)) != null)
 						gzipPriority.Value = (int)obj;
 				if(mu.DirectoryExists(schemeKey))
 				{
@@ -1208,9 +1208,9 @@ namespace ZipEnable
 				// set cpu threshold
 				rk.SetValue(cpuThresholdKey, cpuThreshold.Value.ToString() + ".0");
 				// set compression schemes				
-				string gzKey = settings.compKey + '/' + settings.compKeys[0];
-				string dfKey = settings.compKey + '/' + settings.compKeys[1];
-				string schemeKey = settings.compKey + '/' + settings.compKeys[2];
+				string dfKey = settings.compKey + '/' + settings.compKeys[(int)Settings.CompScheme.Deflate];
+				string gzKey = settings.compKey + '/' + settings.compKeys[(int)Settings.CompScheme.Gzip];
+				string schemeKey = settings.compKey + '/' + settings.compKeys[(int)Settings.CompScheme.Global];
 				mu.SetPropertyValue(schemeKey,cacheDirID,cacheDir.Text);
 				mu.SetPropertyValue(schemeKey,limitCacheSizeID,limitCacheSize.Checked);
 				// When limiting is off, only the flag is written. The stored size and
@@ -1228,8 +1228,8 @@ namespace ZipEnable
 				mu.SetPropertyValue(schemeKey,noComp10AgentsID,disable10Agents.Checked);
 				mu.SetPropertyValue(schemeKey,noCompProxiesID,disableProxies.Checked);
 				mu.SetPropertyValue(schemeKey,noCompRangeReqsID,disableRangeReqs.Checked);
-				mu.SetPropertyValue(gzKey,priorityID,deflatePriority.Value);
-				mu.SetPropertyValue(dfKey,priorityID,gzipPriority.Value);
+				mu.SetPropertyValue(dfKey,priorityID,deflatePriority.Value);
+				mu.SetPropertyValue(gzKey,priorityID,gzipPriority.Value);
 
 				mu.SetPropertyValue(schemeKey,ioBufferSizeID,ioBufferSize.Text);
 				mu.SetPropertyValue(schemeKey,compBufferSizeID,compBufferSize.Text);
@@ -1340,7 +1340,7 @@ namespace ZipEnable
 
 		private void extensions_AfterSelect(object sender, LidorSystems.IntegralUI.ObjectEventArgs e)
 		{
-			editFileExt.Enabled = removeFileExt.Enabled = (extensions.SelectedItem == null ? false : true);
+			editFileExt.Enabled = removeFileExt.Enabled = extensions.SelectedItem != null;
 		}
 
 		private void addFileExt_Click(object sender, System.EventArgs e)
