@@ -67,21 +67,21 @@ namespace ZipEnableWizard
 		public void Save()
 		{	
 			// compress
-			for (int i = 0; i < 3; i++)
+			for (int i = 0; i < (int)CompScheme.NumCompSchemes; i++)
 			{
-				for (int j = 0; j < 2; j++)
+				for (int j = 0; j < (int)CompType.NumCompTypes; j++)
 				{
 					// The on-demand switch has no flag of its own and always follows the static
 					// flag, compress[0].
-					if (j == 0 )
-						mu.SetPropertyValue(compKey + @"/" + compKeys[i], compIDs[2], compress[j]);
+					if (j == (int)CompType.Static)
+						mu.SetPropertyValue(compKey + @"/" + compKeys[i], compIDs[(int)CompType.OnDemand], compress[j]);
 					
 					mu.SetPropertyValue(compKey + @"/" + compKeys[i], compIDs[j], compress[j]);
 				}
 			}
 			
 			// compression level
-			for (int i = 0; i < 2; i++)
+			for (int i = 0; i < (int)CompScheme.Global; i++)
 				for (int j = 0; j < levelIDs.Length; j++)
 				{
 					// compLevel[0] is saved as the on-demand level and compLevel[1] as the dynamic
@@ -90,20 +90,20 @@ namespace ZipEnableWizard
 				}
 			
 			// file extensions
-			for (int i = 0; i < 2; i++)
-				for (int j = 0; j < 2; j++)
+			for (int i = 0; i < (int)CompScheme.Global; i++)
+				for (int j = 0; j < extIDs.Length; j++)
 				{
-					// Only column 1 of each extension list is written to the server.
-					mu.SetPropertyValue(compKey + @"/" + compKeys[i], extIDs[j], extensions[j,1].ToArray());
+					// Only the Supported list of each type is written to the server.
+					mu.SetPropertyValue(compKey + @"/" + compKeys[i], extIDs[j], extensions[j,(int)ListType.Supported].ToArray());
 				}
 			
 			foreach (WebEntry w in mu.webInfo)
 			{
-				for (int i = 0; i < 2; i++)
+				for (int i = 0; i < siteCompIDs.Length; i++)
 				{
 					// A site gets the switch turned on only when its comment is found in
 					// websites[i].
-					mu.SetPropertyValue(@"W3SVC/" + w.name + @"/root", siteCompIDs[i],  websites[i].IndexOf(w.comment) == -1 ? false : true);
+					mu.SetPropertyValue(@"W3SVC/" + w.name + @"/root", siteCompIDs[i],  websites[i].IndexOf(w.comment) != -1);
 				}
 			}
 
@@ -113,7 +113,7 @@ namespace ZipEnableWizard
 		{
 			using (RegistryKey rk = Registry.LocalMachine.OpenSubKey(g.rootSubKey))
 			{
-				for (int i = 0; i < 2; i++)
+				for (int i = 0; i < fileExtKeys.Length; i++)
 				{
 					// The value must hold two lists joined by '|', such as "htm,txt|asp". Without a
 					// '|', reading comp[1] throws, and Load reports that error in a message box.
@@ -121,7 +121,7 @@ namespace ZipEnableWizard
 						
 
 					 
-					for (int j = 0; j < 2; j++)
+					for (int j = 0; j < (int)ListType.NumListTypes; j++)
 					{
 										                         
 						string[] exts = comp[j].Split(',');		
@@ -146,9 +146,9 @@ namespace ZipEnableWizard
 				string exts = "";
 				
 				
-				for (int i = 0; i < 2; i ++)
+				for (int i = 0; i < (int)ListType.NumListTypes; i ++)
 				{
-					if (i == 1) exts += "|";
+					if (i == (int)ListType.Supported) exts += "|";
 					foreach(string e in extensions[(int)type,i])
 					{
 						// A comma goes only between items, never right after the '|'. For example,
